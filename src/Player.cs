@@ -1,0 +1,58 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+/// <summary>
+/// Player side of a battle: name label, health bar and blood splatter on hit.
+/// </summary>
+public class Player : MonoBehaviour, IHittable
+{
+    Text playereName;
+    HealthBarManager health;
+
+    public BloodSplatterSmall bloodSplatter;
+
+    private void Awake()
+    {   
+        // Relies on child order: child 0 is the name text, child 1 holds the HealthBarManager.
+        playereName = transform.GetChild(0).GetComponent<Text>();
+        health = transform.GetChild(1).GetComponent<HealthBarManager>();
+    }
+
+    public void SetPlayer(int health, string name)
+    {
+        // The name argument is ignored; the label always reads "you".
+        playereName.text = "you"; 
+        this.health.SetHealth(health);
+    }
+
+    public void TakeDamage(int dmg, int tileCount)
+    {
+        health.TakeDamage(dmg);
+
+        bloodSplatter.PlayAnim();
+        
+    }
+
+    public void Heal()
+    {
+        Debug.Log("Healing");
+        // Heal restores half of max health, capped at max.
+        health.Heal();
+    }
+
+    public bool IsDead()
+    {
+        if (health.IsDead())
+        {
+            return true;
+        }
+
+        return false;
+    }
+
+    public int GetHealth()
+    {
+        return health.curHealth;
+    }
+}
