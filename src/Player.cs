@@ -19,9 +19,9 @@ public class Player : MonoBehaviour, IHittable
         health = transform.GetChild(1).GetComponent<HealthBarManager>();
     }
 
-    public void SetPlayer(int health, string name)
+    public void SetPlayer(int health)
     {
-        // The name argument is ignored; the label always reads "you".
+        // The label always reads "you".
         playereName.text = "you"; 
         this.health.SetHealth(health);
     }
