@@ -33,7 +33,7 @@ public class HealthBarManager : MonoBehaviour
         transform.GetChild(1).GetComponent<Image>().color = healthbarType == E_PlayerType.Player ? new Color(.367f, .641f, .273f) : Color.red;
         healthText.color = healthbarType == E_PlayerType.Player ? new Color(.367f, .641f, .273f) : Color.red;
         
-        hitSound = healthbarType == E_PlayerType.Player? E_SoundType.Hurt : E_SoundType.EnemyHurt;
+        hitSound = healthbarType == E_PlayerType.Player? E_SoundType.PlayerHit : E_SoundType.EnemyHit;
 
         UpdateHealthBar();
     }
