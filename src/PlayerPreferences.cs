@@ -74,6 +74,8 @@ public class PlayerPreferences : MonoBehaviour {
 
 		data.locaitonData = locationData;
 		data.prologShown = prologShown;
+		data.soundMusic = soundMusic;
+		data.soundFX = soundFX;
 
 		data.packExpansionBought = packExpansionBought;
 		data.packForestFoesBought = packForestFoesBought;
@@ -122,6 +124,8 @@ public class PlayerPreferences : MonoBehaviour {
 		enemiesEncountered = data.enemiesEncountered;
 		locationData = data.locaitonData;
 		prologShown = data.prologShown;
+		soundMusic = data.soundMusic;
+		soundFX = data.soundFX;
 
 		packExpansionBought = data.packExpansionBought;
 		packForestFoesBought = data.packForestFoesBought;
