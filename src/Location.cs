@@ -128,7 +128,7 @@ public class Location
 
         // The window covers at most the four newest unlocked slots. Example: 6 unlocked covers
         // indices 5 down to 2.
-        int minRange = ((enemyUnlockedCurrently - 4) >= 0) ? (enemyUnlockedCurrently - 4) : -1;
+        int minRange = ((enemyUnlockedCurrently - 5) >= 0) ? (enemyUnlockedCurrently - 5) : -1;
 
         for (int i = enemyUnlockedCurrently - 1; i > minRange; i--)
         {
