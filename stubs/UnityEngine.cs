@@ -18,7 +18,7 @@ namespace UnityEngine
         private string objectName;
         internal bool destroyed;
 
-        public virtual string name { get => objectName; set => objectName = value; }
+        public string name { get => objectName; set => objectName = value; }
 
         // a destroyed object compares equal to null, as in Unity
         private static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
@@ -171,7 +171,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public override string name { get => gameObject.name; set => gameObject.name = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
