@@ -15,10 +15,9 @@ namespace UnityEngine
 {
     public class Object
     {
-        private string objectName;
         internal bool destroyed;
 
-        public string name { get => objectName; set => objectName = value; }
+        public string name { get; set; }
 
         // a destroyed object compares equal to null, as in Unity
         private static bool Alive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
