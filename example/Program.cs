@@ -153,8 +153,6 @@ public static class Program
             if (Scene.swipeDetector.swipeAnimCG.alpha > 0f)
                 Console.WriteLine("(swipe left or right to turn the board)");
         }
-        else
-            Console.WriteLine("map: " + string.Join(" ", Enumerable.Range(0, 10).Where(Location.IsLocationVisible).Select(i => Location.IsLocationUnlocked(i) ? i.ToString() : i + "(locked)")));
 
         if (UI.upgradeReward.lightBeamsRT.localScale.x > 0f)
             Console.WriteLine("reward: " + UI.upgradeReward.itemImage.sprite.name + " " + UI.upgradeReward.dmgBonusText.text);
