@@ -209,16 +209,15 @@ public class BoardTile : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Keeps the current y. The offset is fixed at 2, which equals BOARD_SIZE / 2 only for sizes 4
-	/// and 5.
+	/// Keeps the current y and recomputes only x from X.
 	/// </summary>
 	public void AdjustYPosition(){
 		if (!isTileOff) {
 			if (isBoardEvenTiles) {
 				
-				this.transform.localPosition = new Vector3 ((X - 2) * TILE_SIZE + 0.44f, this.transform.localPosition.y, 0);
+				this.transform.localPosition = new Vector3 ((X - BOARD_SIZE / 2) * TILE_SIZE + 0.44f, this.transform.localPosition.y, 0);
 			} else {
-				this.transform.localPosition = new Vector3 ((X - 2) * TILE_SIZE, this.transform.localPosition.y, 0);
+				this.transform.localPosition = new Vector3 ((X - BOARD_SIZE / 2) * TILE_SIZE, this.transform.localPosition.y, 0);
 			}
 		}
 	}
@@ -226,7 +225,7 @@ public class BoardTile : MonoBehaviour {
 	public void SpawnTile(Color color){
 		
 		Color = color;
-		GetComponent<SpriteRenderer> ().color = color;
+		sr.color = color;
 		transform.position = new Vector3 (2, 2, 0);
 		gameObject.SetActive (true);
 		isTileOff = false;
