@@ -253,9 +253,9 @@ public class GameBoardManager : MonoBehaviour {
 	}
 
 	public void SpawnTiles() {
-		// Needs at least six pooled tiles; WaitAndSpawnBricks spawns count minus one, so passing 7
-		// places six.
-		if (turnedOffTiles.Count >= 6) {
+		// Needs six free cells and no tiles still falling into them; WaitAndSpawnBricks spawns count
+		// minus one, so passing 7 places six.
+		if (boardTilesArray.Cast<BoardTile>().Count(t => t == null) >= 6 && !animRunning) {
 			StartCoroutine(WaitAndSpawnBricks(7));
 
 			AudioHandler.instance.PlaySound(E_SoundType.SpellSummon);
@@ -394,9 +394,8 @@ public class GameBoardManager : MonoBehaviour {
 		if (enemy.IsDead()) {
 			GameEnded();
 
-			// 25 is the full count on a 5x5 board, so this only fires if the win comes on the
-			// first chain.
-			if (numberOfVisibleTiles == 25) {
+			// The count is still the full board only if the win comes on the first chain.
+			if (numberOfVisibleTiles == BOARD_SIZE * BOARD_SIZE) {
 				AchievementHandler.ah.BattleWinOneBLowAchievement();
 			}
 
