@@ -53,6 +53,7 @@ public class AudioHandler : MonoBehaviour {
 	private int footstepsListLength;
 	private int currentASPlaying;
 	private int battleMusicListLength;
+	private IEnumerator musicChange;
 
 	private void Awake(){
 		
@@ -123,7 +124,9 @@ public class AudioHandler : MonoBehaviour {
 	//based on param play music
 	public void PlayMusic() {
 		// Always restarts the menu theme on source 0, whichever channel the last crossfade left
-		// playing.
+		// playing; a crossfade still running is stopped first.
+		if (musicChange != null)
+			StopCoroutine (musicChange);
 		if (sound) {
 			audioSources[0].clip = themeMusic;
 			audioSources[0].volume = 1.0f;
@@ -136,10 +139,12 @@ public class AudioHandler : MonoBehaviour {
 
 	public void MuteMusic(){
 		audioSources[0].volume = 0.0f;
+		audioSources[1].volume = 0.0f;
 	}
 
 	public void UnMuteMusic(){
 		audioSources[0].volume = 1.0f;
+		audioSources[1].volume = 1.0f;
 	}
 
 	public void PlaySound(E_SoundType soundType)
@@ -151,9 +156,13 @@ public class AudioHandler : MonoBehaviour {
 
 	public void PlayMusic(E_ThemeMusic musicToPlay)
 	{	
-		// Does nothing while music is off, so no crossfade swaps channels in the meantime.
+		// Does nothing while music is off, so no crossfade swaps channels in the meantime. A
+		// crossfade still running is stopped, so it cannot fade out the track started here.
 		if (sound) {
-			StartCoroutine (ChangeMusicAnim (musicToPlay));
+			if (musicChange != null)
+				StopCoroutine (musicChange);
+			musicChange = ChangeMusicAnim (musicToPlay);
+			StartCoroutine (musicChange);
 		}
 	}
 
