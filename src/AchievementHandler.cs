@@ -1058,7 +1058,7 @@ public class AchievementHandler : MonoBehaviour
             //lvl1up
             Social.ReportProgress("CgkIgNvtg68QEAIQLw", achProg, (bool success) =>
             {
-                if (success && achProg == 1f)
+                if (success && achProg >= 100f)
                   {
                     PlayerPreferences.pp.achievements[0] = true;
                     PlayerPreferences.pp.SaveData();

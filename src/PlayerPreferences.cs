@@ -59,7 +59,7 @@ public class PlayerPreferences : MonoBehaviour {
 	{
 		BinaryFormatter bf = new BinaryFormatter ();
 		// File.Create empties any existing save before the new data is written.
-		FileStream file = File.Create (Application.persistentDataPath + "/bc.dat");
+		using FileStream file = File.Create (Application.persistentDataPath + "/bc.dat");
 
 		PlayerData data = new PlayerData();
 
@@ -97,7 +97,7 @@ public class PlayerPreferences : MonoBehaviour {
 			// The binder limits which types the file may create. Any other type aborts loading
 			// with a SerializationException.
 			bf.Binder = new SaveDataBinder ();
-			FileStream file = File.Open (Application.persistentDataPath + "/bc.dat", FileMode.Open);
+			using FileStream file = File.Open (Application.persistentDataPath + "/bc.dat", FileMode.Open);
 			PlayerData data = (PlayerData)bf.Deserialize(file);
 			file.Close ();
 
