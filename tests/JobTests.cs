@@ -29,6 +29,11 @@ public class JobTests : GameTest
         // two tiles hurt the player by the first entry of the enemy's damage list [1, 2]
         Assert.Equal(19, Board.player.GetHealth());
         Assert.Equal(7, Board.enemy.health.curHealth);
+
+        // a tile spawned on its own shows its colour on the child's sprite
+        BoardTile tile = Tiles[0];
+        tile.SpawnTile(Playable(1));
+        Assert.Equal(Playable(1), tile.transform.GetChild(0).GetComponent<SpriteRenderer>().color);
     }
 
     [Fact]
@@ -93,6 +98,22 @@ public class JobTests : GameTest
 
         Assert.Equal(new int[4], Prefs.actions);
         Assert.All(UI.gamePanel.actionButtons, button => Assert.False(button.interactable));
+
+        // no summon while five tiles still fall into six free cells, nor on a full 4x4 board after a 5x5 one
+        Prefs.actions[2] = 1;
+        Settle();
+        (int x, int y)[] row = { (0, 0), (1, 0), (2, 0), (3, 0), (4, 0) };
+        PaintApart();
+        Paint(Playable(0), row);
+        Chain(row);
+        Click(E_PlayerActions.Summon);
+        Settle();
+        Assert.Equal(23, Tiles.Length);
+        Board.Initialise(new List<E_BoardModification> { E_BoardModification.FourByFour }, UI.gamePanel);
+        Board.SetupBoard();
+        Click(E_PlayerActions.Summon);
+        Settle();
+        Assert.Equal((16, 1), (Tiles.Length, Prefs.actions[2]));
     }
 
     private static IEnumerable<string> Counts(IEnumerable<Color> colors) => colors.GroupBy(c => c).Select(g => g.Key + " " + g.Count()).OrderBy(s => s);
@@ -211,6 +232,24 @@ public class JobTests : GameTest
         Assert.True(sources[1].isPlaying);
         Assert.Equal(("battleMusic", 1f), (sources[1].clip.name, sources[1].volume));
         Assert.False(sources[0].isPlaying);
+
+        // changes within the crossfade's second leave the newest track playing alone
+        for (int i = 0; i < 3; i++)
+        {
+            UI.SelectLocation(0);
+            EngineLoop.Run(0.3f);
+        }
+        EngineLoop.Run(1f);
+        Assert.True(sources[0].isPlaying && !sources[1].isPlaying);
+        Assert.Equal(1f, sources[0].volume);
+
+        // so does the switch off and on: the theme comes back
+        UI.SelectLocation(0);
+        AudioHandler.instance.ChangeSound();
+        AudioHandler.instance.ChangeSound();
+        EngineLoop.Run(1.5f);
+        Assert.True(sources[0].isPlaying);
+        Assert.Equal(("themeMusic", 1f), (sources[0].clip.name, sources[0].volume));
 
         AudioHandler.instance.ChangeSound();
         Assert.False(sources[0].isPlaying || sources[1].isPlaying);
