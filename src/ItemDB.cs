@@ -4,7 +4,6 @@ using UnityEngine;
 /// <summary>
 /// Asset holding every weapon and shield; DBHandler picks the one whose level range holds a level.
 /// </summary>
-[CreateAssetMenu(fileName = "Data", menuName = "BattleCreatures/ItemDB", order = 1)]
 public class ItemDatabase : ScriptableObject
 {
 

@@ -4,7 +4,6 @@ using UnityEngine;
 /// <summary>
 /// Asset holding every location and dungeon map; DBHandler looks them up by zero-based index.
 /// </summary>
-[CreateAssetMenu(fileName = "Data", menuName = "BattleCreatures/LocationDB", order = 1)]
 public class LocationDatabase : ScriptableObject
 {
 

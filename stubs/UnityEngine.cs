@@ -175,12 +175,7 @@ namespace UnityEngine
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
     }
 
-    public class Behaviour : Component
-    {
-        public bool enabled = true;
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartRoutine(this, routine);
         public void StopCoroutine(IEnumerator routine) => EngineLoop.StopRoutine(this, routine);
@@ -196,7 +191,6 @@ namespace UnityEngine
         public Vector3 localScale = Vector3.one;
 
         public Transform parent => parentTransform;
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent)
@@ -265,7 +259,7 @@ namespace UnityEngine
         public RigidbodyConstraints2D constraints;
     }
 
-    public class CanvasGroup : Behaviour
+    public class CanvasGroup : Component
     {
         public float alpha = 1f;
     }
@@ -276,7 +270,7 @@ namespace UnityEngine
     }
 
     // plays nothing: a played clip is written as an [audio] line
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         public AudioClip clip;
         public float volume = 1f;
@@ -466,7 +460,7 @@ namespace UnityEngine
             GooglePlayGames.PlayGamesPlatform.instance = null;
         }
 
-        private static bool Runs(Behaviour behaviour) => !behaviour.destroyed && behaviour.enabled && behaviour.gameObject.activeInHierarchy;
+        private static bool Runs(MonoBehaviour behaviour) => !behaviour.destroyed && behaviour.gameObject.activeInHierarchy;
 
         internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator routine)
         {

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine.UI
 {
-    public class Graphic : Behaviour
+    public class Graphic : Component
     {
         public Color color = Color.white;
     }
@@ -21,7 +21,7 @@ namespace UnityEngine.UI
         public Sprite sprite;
     }
 
-    public class Button : Behaviour
+    public class Button : Component
     {
         public bool interactable = true;
         public Events.UnityEvent onClick = new Events.UnityEvent();
