@@ -561,7 +561,7 @@ public class AchievementHandler : MonoBehaviour
         SignIn();
     }
 
-    public bool IsUserSingedIn()
+    public bool IsUserSignedIn()
     {
         // Reads authentication from the Play Games instance directly, not through Social.
         return PlayGamesPlatform.Instance.localUser.authenticated;
@@ -812,7 +812,7 @@ public class AchievementHandler : MonoBehaviour
         }
     }
 
-    public void BattleWinOneBLowAchievement()
+    public void BattleWinOneBlowAchievement()
     {
         // The only condition here is the flag. The caller decides when a one-bloodline win has
         // happened.

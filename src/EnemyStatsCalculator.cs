@@ -4,7 +4,7 @@ using System.Collections.Generic;
 public class EnemyStatsCalculator
 {
 
-    public static void SetEnemyStats(EnemyCreature enemy, int enemyPorbability, int maxProbability, int locationID, int enemyIndex, int enemyDefeated, bool locationDefeated)
+    public static void SetEnemyStats(EnemyCreature enemy, int enemyProbability, int maxProbability, int locationID, int enemyIndex, int enemyDefeated, bool locationDefeated)
     {
         // IDs above 8 use stats tied to the player's gear, while lower IDs use location-based
         // stats.

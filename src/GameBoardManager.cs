@@ -22,7 +22,7 @@ public class GameBoardManager : MonoBehaviour {
 	/// Overwritten by LetTilesFall on every fall; it marks the edge new tiles enter from for the
 	/// current rotation.
 	/// </summary>
-	private Vector2Int spawnBoder = new Vector2Int(-1, BOARD_SIZE);
+	private Vector2Int spawnBorder = new Vector2Int(-1, BOARD_SIZE);
 	private static int BOARD_SIZE = 5;
 	private const float borderDistPerTile = 0.88f;
 	private int boardModificationColor = 0;
@@ -396,7 +396,7 @@ public class GameBoardManager : MonoBehaviour {
 
 			// The count is still the full board only if the win comes on the first chain.
 			if (numberOfVisibleTiles == BOARD_SIZE * BOARD_SIZE) {
-				AchievementHandler.ah.BattleWinOneBLowAchievement();
+				AchievementHandler.ah.BattleWinOneBlowAchievement();
 			}
 
 			AchievementHandler.ah.BattleHPWinAchievements((float)player.GetHealth() / (float)(20 + PlayerPreferences.pp.shieldLevel * 2));
@@ -457,15 +457,15 @@ public class GameBoardManager : MonoBehaviour {
 		yield return new WaitForSeconds(1f);
 
 		int[] freePos;
-		int[] freePosOring;
+		int[] freePosOrig;
 		if (boardRotation == E_BoardRotation.None || boardRotation == E_BoardRotation.OneEighty) {
-			freePos = FreePositonsInColumns();
+			freePos = FreePositionsInColumns();
 			// A second copy is kept because GetRandomSpawnNumber decrements freePos; the
 			// difference gives how many tiles already went into that line.
-			freePosOring = FreePositonsInColumns();
+			freePosOrig = FreePositionsInColumns();
 		} else {
-			freePos = FreePositonsInRows();
-			freePosOring = FreePositonsInRows();
+			freePos = FreePositionsInRows();
+			freePosOrig = FreePositionsInRows();
 		}
 
 		AdjustHorizontalPositions();
@@ -476,7 +476,7 @@ public class GameBoardManager : MonoBehaviour {
 			int tileA = GetRandomSpawnNumber(freePos);
 			// Offset from the spawn edge: with 3 free slots and 1 already used, the next tile goes
 			// 3 - 2 - 1 = 0... the first gets 0, the second 1.
-			int tileB = freePosOring[tileA] - freePos[tileA] - 1;
+			int tileB = freePosOrig[tileA] - freePos[tileA] - 1;
 
 			SpawnTile(turnedOffTiles.Last(), tileA, tileB);
 			turnedOffTiles.RemoveAt(turnedOffTiles.Count - 1);
@@ -514,9 +514,9 @@ public class GameBoardManager : MonoBehaviour {
 	}
 
 	private void SpawnTile(BoardTile tile, int spawnCoordA, int fromTop) {
-		Vector2Int spawnCoords = spawnBoder;
+		Vector2Int spawnCoords = spawnBorder;
 
-		// spawnBoder marks the entry edge: an x of 0 or BOARD_SIZE - 1 means tiles enter along a
+		// spawnBorder marks the entry edge: an x of 0 or BOARD_SIZE - 1 means tiles enter along a
 		// side, otherwise from the top or bottom.
 		if (spawnCoords.x == 0 || spawnCoords.x == BOARD_SIZE - 1) {
 			spawnCoords.y = spawnCoordA;
@@ -544,33 +544,33 @@ public class GameBoardManager : MonoBehaviour {
 		return r;
 	}
 
-	private int[] FreePositonsInColumns() {
+	private int[] FreePositionsInColumns() {
 		// The array is always 5 long; on a 4x4 board the last entry stays zero.
-		int[] freePositons = new int[5];
+		int[] freePositions = new int[5];
 
 		for (int j = 0; j < BOARD_SIZE; j++) {
 			for (int i = 0; i < BOARD_SIZE; i++) {
 				if (boardTilesArray[j, i] == null) {
-					freePositons[j]++;
+					freePositions[j]++;
 				}
 			}
 		}
 
-		return freePositons;
+		return freePositions;
 	}
 
-	private int[] FreePositonsInRows() {
-		int[] freePositons = new int[5];
+	private int[] FreePositionsInRows() {
+		int[] freePositions = new int[5];
 
 		for (int j = 0; j < BOARD_SIZE; j++) {
 			for (int i = 0; i < BOARD_SIZE; i++) {
 				if (boardTilesArray[i, j] == null) {
-					freePositons[j]++;
+					freePositions[j]++;
 				}
 			}
 		}
 
-		return freePositons;
+		return freePositions;
 	}
 
 	private IEnumerator WaitAndEndSimulation(int maxFall) {
@@ -642,7 +642,7 @@ public class GameBoardManager : MonoBehaviour {
 			newRotation = 0;
 		boardRotation = (E_BoardRotation)newRotation;
 
-		spawnBoder = new Vector2Int(-1, BOARD_SIZE);
+		spawnBorder = new Vector2Int(-1, BOARD_SIZE);
 
 		return LetTilesFall();
 	}
@@ -650,16 +650,16 @@ public class GameBoardManager : MonoBehaviour {
 	private int LetTilesFall() {
 		switch (boardRotation) {
 			case E_BoardRotation.None:
-				spawnBoder = new Vector2Int(-1, BOARD_SIZE - 1);
+				spawnBorder = new Vector2Int(-1, BOARD_SIZE - 1);
 				return SetNewTilePositionsRotNone();
 			case E_BoardRotation.Left:
-				spawnBoder = new Vector2Int(0, -1);
+				spawnBorder = new Vector2Int(0, -1);
 				return SetNewTilePositionsRotLeft();
 			case E_BoardRotation.OneEighty:
-				spawnBoder = new Vector2Int(-1, 0);
+				spawnBorder = new Vector2Int(-1, 0);
 				return SetNewTilePositionsRotOneEighty();
 			case E_BoardRotation.Right:
-				spawnBoder = new Vector2Int(BOARD_SIZE - 1, -1);
+				spawnBorder = new Vector2Int(BOARD_SIZE - 1, -1);
 				return SetNewTilePositionsRotRight();
 		}
 

@@ -33,30 +33,30 @@ public class GameData
     /// <summary>
     /// Picks the enemy, loads gear and sets either the location art or a random dungeon map.
     /// </summary>
-    public GameData(bool newLocaition, Location location)
+    public GameData(bool newLocation, Location location)
     {
         this.location = location;
 
         boardModifications = new List<E_BoardModification>();
 
-        SetupData(newLocaition);
+        SetupData(newLocation);
 
     }
 
-    public void SetupData(bool newLocaition)
+    public void SetupData(bool newLocation)
     {
         // Enemy selection must run first, since it also resets the board modifications for this
         // enemy.
         GetNextEnemy();
         LoadNewItems();
         
-        if (newLocaition)
+        if (newLocation)
         {
             locationSprite = DBHandler.Instance.GetSprite(E_ResourceType.location, "location_" + location.locationInfo.locationID.ToString().PadLeft(2, '0'));
           
         } else
         {
-            LoadNewdungeonLocation();
+            LoadNewDungeonLocation();
         }
 
 
@@ -79,7 +79,7 @@ public class GameData
         shieldClass = DBHandler.Instance.GetSprite(E_ResourceType.itemClass, shield.itemClass);
     }
 
-    public void LoadNewdungeonLocation()
+    public void LoadNewDungeonLocation()
     {
         // Random.Range with ints excludes the max, so maps 01 to 16 are chosen.
         dungeonLocationSprite = DBHandler.Instance.GetSprite(E_ResourceType.dungeonLocation, "map_" + UnityEngine.Random.Range(1, 17).ToString().PadLeft(2, '0'));
@@ -97,14 +97,14 @@ public class GameData
 
         enemy = DBHandler.Instance.GetEnemyCreature(index);
         enemySprite = DBHandler.Instance.GetSprite(E_ResourceType.enemy, enemy.creatureImageID);
-        boardModifications = GetBoardModificaitons(enemyIndex);
+        boardModifications = GetBoardModifications(enemyIndex);
 
         //for difficulty purposes set enemy stats
         EnemyStatsCalculator.SetEnemyStats(enemy, enemyProbability, maxProbability, location.locationInfo.locationID, enemyIndex, location.locationData.enemyDefeated[enemyIndex], (location.locationData.enemyDefeated[9] > 0));
 
     }
 
-    private List<E_BoardModification> GetBoardModificaitons(int enemyIndex)
+    private List<E_BoardModification> GetBoardModifications(int enemyIndex)
     {
         List<E_BoardModification> boardModifications = new List<E_BoardModification>();
 

@@ -110,7 +110,7 @@ public class Location
         }
      
         List<int> possibleMonstersCopy = new List<int>(possibleMonsters);
-        List<int> possibleMonstersProbalitiesCopy = new List<int>(possibleMonstersProbabilities);
+        List<int> possibleMonstersProbabilitiesCopy = new List<int>(possibleMonstersProbabilities);
 
         int remainingMonsters = 0;
 
@@ -132,7 +132,7 @@ public class Location
 
         for (int i = enemyUnlockedCurrently - 1; i > minRange; i--)
         {
-            remainingMonsters += possibleMonstersProbalitiesCopy[i];
+            remainingMonsters += possibleMonstersProbabilitiesCopy[i];
         }
 
         int randomProbability = UnityEngine.Random.Range(0, remainingMonsters);
@@ -143,13 +143,13 @@ public class Location
         {
             // Walks the window from newest to oldest, subtracting weights until the roll lands in
             // one.
-            if (randomProbability < possibleMonstersProbalitiesCopy[i])
+            if (randomProbability < possibleMonstersProbabilitiesCopy[i])
             {
                 index = i;
                 break;
             }
 
-            randomProbability -= possibleMonstersProbalitiesCopy[i];
+            randomProbability -= possibleMonstersProbabilitiesCopy[i];
         }
 
         return possibleMonstersCopy[index] - 1;

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Player : MonoBehaviour, IHittable
 {
-    Text playereName;
+    Text playerName;
     HealthBarManager health;
 
     public BloodSplatterSmall bloodSplatter;
@@ -15,14 +15,14 @@ public class Player : MonoBehaviour, IHittable
     private void Awake()
     {   
         // Relies on child order: child 0 is the name text, child 1 holds the HealthBarManager.
-        playereName = transform.GetChild(0).GetComponent<Text>();
+        playerName = transform.GetChild(0).GetComponent<Text>();
         health = transform.GetChild(1).GetComponent<HealthBarManager>();
     }
 
     public void SetPlayer(int health)
     {
         // The label always reads "you".
-        playereName.text = "you"; 
+        playerName.text = "you"; 
         this.health.SetHealth(health);
     }
 
