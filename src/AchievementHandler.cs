@@ -504,32 +504,23 @@ public class AchievementHandler : MonoBehaviour
     /// Uses the index overload of Where, so only the first eight entries (indices 0 to 7) are
     /// counted. For example, entries 0 to 7 all unlocked gives 8, whatever entries 8 and 9 hold.
     /// </summary>
-    static System.Func<LocationData, int, bool> ach33_Func = delegate (LocationData x, int i) { return i < 8 && x.locationUnlocked; };
+    static System.Func<LocationData, int, bool> unlockedAmongFirstEight = delegate (LocationData x, int i) { return i < 8 && x.locationUnlocked; };
     /// <summary>
     /// Counts every unlocked entry in the list, with no limit on index. The unlock_all check needs
     /// this count to equal exactly 10.
     /// </summary>
-    static System.Func<LocationData, bool> ach38_Func = delegate (LocationData x) { return x.locationUnlocked; };
+    static System.Func<LocationData, bool> isUnlocked = delegate (LocationData x) { return x.locationUnlocked; };
     /// <summary>
     /// Counts the enemy slots of one location that have at least one kill. A slot with 3 kills
     /// counts once, the same as a slot with 1.
     /// </summary>
-    static System.Func<int, bool> ach39_Func = delegate (int x) { return x > 0; };
-    static System.Func<int, bool> ach39_FuncOther = delegate (int x) { return x > 0; };
-    static System.Func<int, bool> ach39_FuncOther2 = delegate (int x) { return x > 0; };
-    static System.Func<int, bool> ach39_FuncOther3 = delegate (int x) { return x > 0; };
-    static System.Func<int, bool> ach39_FuncOther4 = delegate (int x) { return x > 0; };
-    static System.Func<int, bool> ach39_FuncOther5 = delegate (int x) { return x > 0; };
-    static System.Func<int, bool> ach39_FuncOther6 = delegate (int x) { return x > 0; };
-    static System.Func<int, bool> ach39_FuncOther7 = delegate (int x) { return x > 0; };
-    static System.Func<int, bool> ach39_FuncOther8 = delegate (int x) { return x > 0; };
-    static System.Func<int, bool> ach39_FuncOther9 = delegate (int x) { return x > 0; };
+    static System.Func<int, bool> hasKill = delegate (int x) { return x > 0; };
     /// <summary>
     /// Returns the smallest kill count among one location's enemy slots. Enumerable.Min throws
     /// InvalidOperationException on an empty sequence, so every location must hold at least one
     /// slot.
     /// </summary>
-    static System.Func<LocationData, int> ach56_Func = delegate (LocationData x) { return x.enemyDefeated.Min(); };
+    static System.Func<LocationData, int> fewestKills = delegate (LocationData x) { return x.enemyDefeated.Min(); };
     /// <summary>
     /// Keeps one instance across scene loads. Any later copy destroys itself. Destroy(this) removes
     /// only this component, not the GameObject it sits on.
@@ -829,7 +820,7 @@ public class AchievementHandler : MonoBehaviour
         if (PlayerPreferences.pp.achievements[1] == false)
         {
             // Unlock_overworld needs all of the first eight entries to be unlocked.
-            int locationUnlockedCount = PlayerPreferences.pp.locationData.Where(ach33_Func).Count();
+            int locationUnlockedCount = PlayerPreferences.pp.locationData.Where(unlockedAmongFirstEight).Count();
             
             if (locationUnlockedCount == 8)
             {
@@ -845,7 +836,7 @@ public class AchievementHandler : MonoBehaviour
         }
         if (PlayerPreferences.pp.achievements[3] == false)
         {
-            int locationUnlockedCount = PlayerPreferences.pp.locationData.Where(ach38_Func).Count();
+            int locationUnlockedCount = PlayerPreferences.pp.locationData.Where(isUnlocked).Count();
             
             if (locationUnlockedCount == 10)
             {
@@ -867,7 +858,7 @@ public class AchievementHandler : MonoBehaviour
                 if (PlayerPreferences.pp.achievements[51] == false)
                 {
                     //complete_terrace_of_soil
-                    int completeTerrace = curLoc.locationData.enemyDefeated.Where(ach39_Func).Count();
+                    int completeTerrace = curLoc.locationData.enemyDefeated.Where(hasKill).Count();
                     
                     // Completion needs exactly 10 enemy slots with at least one kill each.
                     if (completeTerrace == 10)
@@ -881,7 +872,7 @@ public class AchievementHandler : MonoBehaviour
                 if (PlayerPreferences.pp.achievements[52] == false)
                 {
                     //complete_gardens_of_glory
-                    int completeGarden = curLoc.locationData.enemyDefeated.Where(ach39_FuncOther).Count();
+                    int completeGarden = curLoc.locationData.enemyDefeated.Where(hasKill).Count();
                     
                     if (completeGarden == 10)
                     {
@@ -893,7 +884,7 @@ public class AchievementHandler : MonoBehaviour
                 if (PlayerPreferences.pp.achievements[53] == false)
                 {
                     //complete_dark_forest
-                    int completeForest = curLoc.locationData.enemyDefeated.Where(ach39_FuncOther2).Count();
+                    int completeForest = curLoc.locationData.enemyDefeated.Where(hasKill).Count();
                     
                     if (completeForest == 10)
                     {
@@ -905,7 +896,7 @@ public class AchievementHandler : MonoBehaviour
                 if (PlayerPreferences.pp.achievements[54] == false)
                 {
                     //complete_loop_desert
-                    int completeDesert = curLoc.locationData.enemyDefeated.Where(ach39_FuncOther3).Count();
+                    int completeDesert = curLoc.locationData.enemyDefeated.Where(hasKill).Count();
                     
                     if (completeDesert == 10)
                     {
@@ -917,7 +908,7 @@ public class AchievementHandler : MonoBehaviour
                 if (PlayerPreferences.pp.achievements[55] == false)
                 {
                     //complete_snowy_steppe
-                    int completeSnow = curLoc.locationData.enemyDefeated.Where(ach39_FuncOther4).Count();
+                    int completeSnow = curLoc.locationData.enemyDefeated.Where(hasKill).Count();
                     
                     if (completeSnow == 10)
                     {
@@ -929,7 +920,7 @@ public class AchievementHandler : MonoBehaviour
                 if (PlayerPreferences.pp.achievements[56] == false)
                 {
                     //complete_the_ancient_pit
-                    int completeAncientPit = curLoc.locationData.enemyDefeated.Where(ach39_FuncOther5).Count();
+                    int completeAncientPit = curLoc.locationData.enemyDefeated.Where(hasKill).Count();
                     
                     if (completeAncientPit == 10)
                     {
@@ -941,7 +932,7 @@ public class AchievementHandler : MonoBehaviour
                 if (PlayerPreferences.pp.achievements[57] == false)
                 {
                     //complete_deepwood_cavern
-                    int completeDeepWood = curLoc.locationData.enemyDefeated.Where(ach39_FuncOther6).Count();
+                    int completeDeepWood = curLoc.locationData.enemyDefeated.Where(hasKill).Count();
                     
                     if (completeDeepWood == 10)
                     {
@@ -953,7 +944,7 @@ public class AchievementHandler : MonoBehaviour
                 if (PlayerPreferences.pp.achievements[58] == false)
                 {
                     //complete_arctic_cavern
-                    int completeArctic = curLoc.locationData.enemyDefeated.Where(ach39_FuncOther7).Count();
+                    int completeArctic = curLoc.locationData.enemyDefeated.Where(hasKill).Count();
                     
                     if (completeArctic == 10)
                     {
@@ -965,7 +956,7 @@ public class AchievementHandler : MonoBehaviour
                 if (PlayerPreferences.pp.achievements[59] == false)
                 {
                     //complete_forbidden_laboratory
-                    int completeLab = curLoc.locationData.enemyDefeated.Where(ach39_FuncOther8).Count();
+                    int completeLab = curLoc.locationData.enemyDefeated.Where(hasKill).Count();
                     
                     if (completeLab == 10)
                     {
@@ -977,7 +968,7 @@ public class AchievementHandler : MonoBehaviour
                 if (PlayerPreferences.pp.achievements[60] == false)
                 {
                     //complete_dried_up_lake
-                    int completeLake = curLoc.locationData.enemyDefeated.Where(ach39_FuncOther9).Count();
+                    int completeLake = curLoc.locationData.enemyDefeated.Where(hasKill).Count();
                     
                     if (completeLake == 10)
                     {
@@ -1024,7 +1015,7 @@ public class AchievementHandler : MonoBehaviour
         // three thresholds below therefore needs every enemy in every location beaten that many
         // times. For example, if all slots hold 5 kills except one slot with 1, the minimum is 1
         // and only single_location_defeat is reported.
-        var minPerLocDef = PlayerPreferences.pp.locationData.Select(ach56_Func).Min();
+        var minPerLocDef = PlayerPreferences.pp.locationData.Select(fewestKills).Min();
 
         if (PlayerPreferences.pp.achievements[24] == false && minPerLocDef >= 1)
         {
