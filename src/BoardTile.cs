@@ -106,9 +106,6 @@ public class BoardTile : MonoBehaviour {
 			} else
 				sr.sprite = defaultTile;
 
-			Color oneAColor = sr.color;
-			oneAColor.a = 1f;
-
 			SetCoords (x, y);
 
 			isTileOff = false;

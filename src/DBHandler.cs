@@ -75,7 +75,7 @@ public class DBHandler : MonoBehaviour
     public Sprite GetSprite(E_ResourceType imageToLoad, E_ItemClass itemClass)
     {
         // Builds e.g. "ClassIcons/sym_" followed by the lowercased class name.
-        string assetName = System.String.Concat(GetAssetLocation(imageToLoad), "sym_", System.String.Concat(itemClass.ToString().ToLower()));
+        string assetName = System.String.Concat(GetAssetLocation(imageToLoad), "sym_", itemClass.ToString().ToLower());
         Sprite sprite = Resources.Load(assetName, typeof(Sprite)) as Sprite;
 
         return sprite;
@@ -155,7 +155,7 @@ public class DBHandler : MonoBehaviour
             case E_ResourceType.itemClass:
                 // This uses the resource type name, not an item class; class icons load through
                 // the E_ItemClass overload.
-                imageToLoadName = "sym_" + imageToLoad.ToString().ToLower(); ;
+                imageToLoadName = "sym_" + imageToLoad.ToString().ToLower();
                 break;
             default:
                 break;

@@ -20,12 +20,12 @@ public class DamageCalculator
     public static int CalculateBaseEnemyDamage()
     {
         // Level 0 gives 2, level 130 gives 162.
-        return Mathf.CeilToInt((160f * ((float)PlayerPreferences.pp.weaponLevel / (float)130)) + 2);
+        return Mathf.CeilToInt((160f * (PlayerPreferences.pp.weaponLevel / 130f)) + 2);
     }
 
     public static float CalculateRoundsOnlyThreeTiles(int creatureHealth)
     {
-        return (float)creatureHealth / (((1 + PlayerPreferences.pp.weaponLevel) / 19f) + PlayerPreferences.pp.weaponLevel);
+        return creatureHealth / (((1 + PlayerPreferences.pp.weaponLevel) / 19f) + PlayerPreferences.pp.weaponLevel);
     }
 
     //player health depends on the level of the player weapon

@@ -126,7 +126,7 @@ public class GameBoardManager : MonoBehaviour {
 	private void SetBoundaries() {
 		// Borders sit half a tile beyond the grid: for 5 tiles, 0.88 * 2.5 + 0.5 = 2.7 units from
 		// the centre.
-		float d = (float)BOARD_SIZE / 2f;
+		float d = BOARD_SIZE / 2f;
 		bottomBorder.localPosition = Vector3.down * (borderDistPerTile * d + 0.5f);
 		leftBorder.localPosition = Vector3.left * (borderDistPerTile * d + 0.5f);
 		rightBorder.localPosition = Vector3.right * (borderDistPerTile * d + 0.5f);
@@ -399,7 +399,7 @@ public class GameBoardManager : MonoBehaviour {
 				AchievementHandler.ah.BattleWinOneBlowAchievement();
 			}
 
-			AchievementHandler.ah.BattleHPWinAchievements((float)player.GetHealth() / (float)(20 + PlayerPreferences.pp.shieldLevel * 2));
+			AchievementHandler.ah.BattleHPWinAchievements((float)player.GetHealth() / (20 + PlayerPreferences.pp.shieldLevel * 2));
 			
 			GameUIManager.Instance.SomeoneWon(E_PlayerType.Player, longestchain, numberOfAttacks, damageTaken, score);
 		} else if (player.IsDead()) {

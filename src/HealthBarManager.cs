@@ -48,7 +48,7 @@ public class HealthBarManager : MonoBehaviour
     public void Heal()
     {
         // Heals half of max health, rounded down, then clamps to max.
-        int healthToAdd = (int)(maxHealth / 2);
+        int healthToAdd = maxHealth / 2;
         curHealth += healthToAdd;
 
         if (curHealth > maxHealth)
@@ -77,7 +77,7 @@ public class HealthBarManager : MonoBehaviour
     {
         // Bar width is proportional to health. Example: 50 of 200 gives 112.5 of 450. A max health
         // of 0 divides by zero.
-        healthbar.sizeDelta = new Vector2((float)((float)curHealth * (float)BAR_WIDTH) / (float)maxHealth, healthbar.sizeDelta.y);
+        healthbar.sizeDelta = new Vector2(curHealth * BAR_WIDTH / maxHealth, healthbar.sizeDelta.y);
         healthText.text = curHealth + "/" + maxHealth;
     }
 

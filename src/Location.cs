@@ -109,15 +109,12 @@ public class Location
             enemyUnlockedCurrently = enemiesDefeatedList.Where(x => x > 1).Count();
         }
      
-        List<int> possibleMonstersCopy = new List<int>(possibleMonsters);
-        List<int> possibleMonstersProbabilitiesCopy = new List<int>(possibleMonstersProbabilities);
-
         int remainingMonsters = 0;
 
         if (enemyUnlockedCurrently == 10)
         {
             // Once all ten are unlocked, one is picked uniformly and the weights are ignored.
-            return possibleMonstersCopy[UnityEngine.Random.Range(0, 10)] - 1;
+            return possibleMonsters[UnityEngine.Random.Range(0, 10)] - 1;
         } else if (enemyUnlockedCurrently < 10)
         {
             enemyUnlockedCurrently++;
@@ -132,7 +129,7 @@ public class Location
 
         for (int i = enemyUnlockedCurrently - 1; i > minRange; i--)
         {
-            remainingMonsters += possibleMonstersProbabilitiesCopy[i];
+            remainingMonsters += possibleMonstersProbabilities[i];
         }
 
         int randomProbability = UnityEngine.Random.Range(0, remainingMonsters);
@@ -143,16 +140,16 @@ public class Location
         {
             // Walks the window from newest to oldest, subtracting weights until the roll lands in
             // one.
-            if (randomProbability < possibleMonstersProbabilitiesCopy[i])
+            if (randomProbability < possibleMonstersProbabilities[i])
             {
                 index = i;
                 break;
             }
 
-            randomProbability -= possibleMonstersProbabilitiesCopy[i];
+            randomProbability -= possibleMonstersProbabilities[i];
         }
 
-        return possibleMonstersCopy[index] - 1;
+        return possibleMonsters[index] - 1;
 
     }
 

@@ -46,7 +46,7 @@ public class ScoreCalculator
     public static int NextLevelXP(int level)
     {
         // Example: level 3 needs 9000 XP.
-        return (int)(1000 * level * level);
+        return 1000 * level * level;
     }
 
     //allows for more xp to be awarded based on the location
