@@ -244,8 +244,8 @@ public class GameBoardManager : MonoBehaviour {
 	public void HealPlayer() {
 		player.Heal();
 
-		PlayerPreferences.pp.actions[0]--;
-		PlayerPreferences.pp.spellsCast[0]++;
+		PlayerPreferences.pp.actions[(int)E_PlayerActions.HealPotion]--;
+		PlayerPreferences.pp.spellsCast[(int)E_PlayerActions.HealPotion]++;
 
 		AudioHandler.instance.PlaySound(E_SoundType.SpellHeal);
 		gamePanel.SetActionButtons();
@@ -260,8 +260,8 @@ public class GameBoardManager : MonoBehaviour {
 
 			AudioHandler.instance.PlaySound(E_SoundType.SpellSummon);
 			numberOfVisibleTiles += 6;
-			PlayerPreferences.pp.actions[2]--;
-			PlayerPreferences.pp.spellsCast[2]++;
+			PlayerPreferences.pp.actions[(int)E_PlayerActions.Summon]--;
+			PlayerPreferences.pp.spellsCast[(int)E_PlayerActions.Summon]++;
 			gamePanel.SetActionButtons();
 		}
 
@@ -272,8 +272,8 @@ public class GameBoardManager : MonoBehaviour {
 		StartCoroutine(ChangeTileColors());
 
 		AudioHandler.instance.PlaySound(E_SoundType.SpellShuffle);
-		PlayerPreferences.pp.actions[1]--;
-		PlayerPreferences.pp.spellsCast[1]++;
+		PlayerPreferences.pp.actions[(int)E_PlayerActions.Shuffle]--;
+		PlayerPreferences.pp.spellsCast[(int)E_PlayerActions.Shuffle]++;
 		gamePanel.SetActionButtons();
 	}
 
@@ -300,8 +300,8 @@ public class GameBoardManager : MonoBehaviour {
 		// All tiles of the colour are removed, yet the visible count drops by one, the same as for
 		// a chain.
 		numberOfVisibleTiles--;
-		PlayerPreferences.pp.actions[3]--;
-		PlayerPreferences.pp.spellsCast[3]++;
+		PlayerPreferences.pp.actions[(int)E_PlayerActions.Annihilate]--;
+		PlayerPreferences.pp.spellsCast[(int)E_PlayerActions.Annihilate]++;
 		gamePanel.SetActionButtons();
 
 		if (numberOfVisibleTiles < 3) {
