@@ -5,8 +5,8 @@ public class GameResult
 {
     public int levelBefore;
     public int xpBefore;
-    public int xpRecievedBase;
-    public int xpRecievedBonus;
+    public int xpReceivedBase;
+    public int xpReceivedBonus;
     public int xpToLevelUp;
     public int xpNow;
     public int levelNow;

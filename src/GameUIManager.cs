@@ -121,7 +121,7 @@ public class GameUIManager : Singleton<GameUIManager>
             AchievementHandler.ah.LocationDefeatedAchievements(loc);
             AchievementHandler.ah.LocationUnlockAchievements();
 
-            resultText.text = "victory! xp +" + result.xpRecievedBase + " +" + result.xpRecievedBonus + " bonus, level " + result.levelNow + ", xp " + result.xpNow + "/" + ScoreCalculator.NextLevelXP(result.levelNow);
+            resultText.text = "victory! xp +" + result.xpReceivedBase + " +" + result.xpReceivedBonus + " bonus, level " + result.levelNow + ", xp " + result.xpNow + "/" + ScoreCalculator.NextLevelXP(result.levelNow);
         }
         else
         {

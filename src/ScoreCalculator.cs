@@ -16,9 +16,9 @@ public class ScoreCalculator
         {
             levelBefore = PlayerPreferences.pp.level,
             xpBefore = PlayerPreferences.pp.xp,
-            xpRecievedBase = baseScore,
+            xpReceivedBase = baseScore,
             xpToLevelUp = NextLevelXP(PlayerPreferences.pp.level),
-            xpRecievedBonus = BonusScore(longestChain, numberOfAttacks, locationID)
+            xpReceivedBonus = BonusScore(longestChain, numberOfAttacks, locationID)
         };
 
         int playerLevel = PlayerPreferences.pp.level;

@@ -65,7 +65,7 @@ public class RuleTests : GameTest
         GameResult result = ScoreCalculator.CalculateScore(5, 0, 6, 1, 4000);
         // 900 + 4000 + 200: 1000 to reach level 2, 4000 more to reach 3
         Assert.Equal((3, 100), (Prefs.level, Prefs.xp));
-        Assert.Equal((1, 3, 200), (result.levelBefore, result.levelNow, result.xpRecievedBonus));
+        Assert.Equal((1, 3, 200), (result.levelBefore, result.levelNow, result.xpReceivedBonus));
     }
 
     [Fact]
